@@ -1,0 +1,3 @@
+namespace SelvoFen.EFatura.GIBEArsiv.JsonModels
+{
+}
