@@ -17,7 +17,7 @@ namespace GardeTec
         private IContainer components = null;
         public void Backup()
         {
-            string currentDirectory = AppDomain.CurrentDomain.BaseDirectory;
+            string currentDirectory = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
             string dataPathFile = currentDirectory + "AYARLAR\\DataPath.local";
 
             IniFile Settings = new IniFile();
