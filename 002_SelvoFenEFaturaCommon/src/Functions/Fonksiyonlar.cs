@@ -53,7 +53,7 @@ namespace SelvoFen.EFatura.Common.Functions
             bool ilk = (toplam % 10 == cifsayi);
             bool ikinci = (tek * 7 + cift * 9) % 10 == teksayi;
             bool ucuncu = (tek * 8) % 10 == cifsayi;
-            bool dorduncu = (tek * 7 - cift) % 10 == teksayi;
+            bool dorduncu = ((tek * 7 - cift) % 10 + 10) % 10 == teksayi;
             bool besinci = (cifsayi % 2 == 0);
 
             if (ilk && ucuncu && ikinci && dorduncu && besinci)
@@ -71,16 +71,16 @@ namespace SelvoFen.EFatura.Common.Functions
             AdSoyad sonuc = new AdSoyad();
             string adSoyadTmp = adSoyadBirlesik;
 
-            // The first space-separated word becomes Ad. Each later word is appended to Soyad
-            // after a space, so "Ali Veli Can" ends Soyad with " Veli Can". A single word leaves
-            // Soyad as AdSoyad set it.
+            // The first space-separated word becomes Ad and the later words, joined by spaces,
+            // Soyad, so "Ali Veli Can" gives Soyad "Veli Can". A single word leaves Soyad as
+            // AdSoyad set it.
             string[] adVeSoyad = adSoyadTmp.Split(' ');
             sonuc.Ad = adVeSoyad[0].Trim();
 
             for (int i = 1, l = adVeSoyad.Count(); i < l; i++)
             {
                 var soyad = adVeSoyad[i];
-                sonuc.Soyad = sonuc.Soyad + " " + soyad.Trim();
+                sonuc.Soyad = (sonuc.Soyad + " " + soyad.Trim()).TrimStart();
             }
             return sonuc;
         }
