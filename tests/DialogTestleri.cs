@@ -5,6 +5,7 @@ using Xunit;
 
 namespace SelvoFen.Tests
 {
+    [Collection("Dialoglar")]
     public class DialogTestleri
     {
         [Fact]

@@ -8,7 +8,7 @@ using SelvoFen.Efatura.Common.Functions;
 using SelvoFen.EFatura.GIBEArsiv.JsonModels;
 using Newtonsoft.Json.Converters;
 using RestSharp;
-using System.Windows;
+using MessageBox = System.Windows.Forms.MessageBox;
 using SelvoFen.Efatura.Common.Enums;
 using SelvoFen.EFatura.GIBEArsiv.JsonModels.TikoModels;
 using System.Net;
@@ -260,22 +260,22 @@ namespace SelvoFen.EFatura.GIBEArsiv
         public void SaveAsAndShow(string ettn, BelgeTurleri belgeTuru, string gibNo)
         {
             string fileExtension = "";
-            if (belgeTuru == BelgeTurleri.PDF)
+            if (belgeTuru == BelgeTurleri.Pdf)
             {
                 fileExtension = "pdf";
             }
 
-            if (belgeTuru == BelgeTurleri.UBL_ZIP)
+            if (belgeTuru == BelgeTurleri.Zip)
             {
                 fileExtension = "zip";
             }
 
-            if (belgeTuru == BelgeTurleri.HTML)
+            if (belgeTuru == BelgeTurleri.Html)
             {
                 fileExtension = "html";
             }
 
-            if (belgeTuru == BelgeTurleri.XML)
+            if (belgeTuru == BelgeTurleri.Xml)
             {
                 fileExtension = "xml";
             }
@@ -635,7 +635,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         }
         public static void WhatsMyIp()
         {
-            var client = new RestClient("http://203.0.113.10:1532/");
+            var client = new RestClient(System.Configuration.ConfigurationManager.AppSettings["IpSorguAdresi"]);
             client.Timeout = -1;
             RestRequest request = new RestRequest(Method.GET);
             IRestResponse restSharpResponse = client.Execute(request);
@@ -859,7 +859,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
             if (mukellef == null)
             {
                 message = "Fatura kesmek istediğiniz müşterinin bilgilerine ulaşılamadı.Lütfen kontrol edip tekrar deneyiniz.";
-                System.Windows.MessageBox.Show(message);
+                System.Windows.Forms.MessageBox.Show(message);
                 return false;
             }
 
@@ -867,7 +867,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
             {
                 result = false;
                 message = "Fatura kesmek istediğiniz müşterinin vergi yada Tc numarası geçerli değil.Lütfen kontrol edip tekrar deneyiniz.";
-                System.Windows.MessageBox.Show(message);
+                System.Windows.Forms.MessageBox.Show(message);
             }
 
             return result;

@@ -14,8 +14,7 @@ namespace SelvoFen.EFatura.Common.Functions
         {
             if (AutoSize)
                 return;
-            Size boyut = TextRenderer.MeasureText(Text, Font, new Size(Width, int.MaxValue), TextFormatFlags.WordBreak);
-            Height = boyut.Height + Padding.Vertical;
+            Height = GetPreferredSize(new Size(Width, 0)).Height;
         }
 
         protected override void OnTextChanged(EventArgs e)
