@@ -4,7 +4,8 @@
 A small working replacement for the routes the e-archive program (001) calls: it keeps the
 invoices it is sent in memory, makes GIB drafts, signs them with an SMS code and renders the
 signed ones. The phone is this program's standard output: "SMS <gsm> <code>", "SMS <gsm> <url>"
-and "MAIL <address> <invoice number>" lines are printed there.
+and "MAIL <address> <invoice number>" lines are printed there, and "FATURA <id> <json>" for each
+invoice it stores.
 
     python3 stubs/earsiv_servisi.py <port> <api key> <signing gsm>
 
@@ -151,6 +152,7 @@ def api(yontem, parcalar, govde, form):
             sayaclar["id"] += 1
             faturalar[str(sayaclar["id"])] = {"fatura": govde, "ettn": "", "onay": "Taslak Yok", "belge_no": "",
                                               "sms": None}
+            print("FATURA %d %s" % (sayaclar["id"], json.dumps(govde, ensure_ascii=False)), flush=True)
             return yanit(200, Id=str(sayaclar["id"]), Message="Fatura oluşturuldu")
         if rota == "birimleri-getir":
             return yanit(200, Data=BIRIMLER)

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 
 namespace SelvoFen.Tests
@@ -23,19 +24,24 @@ namespace SelvoFen.Tests
                 {
                     if (!form.Visible || !gorulenler.Add(form))
                         continue;
-                    Metinler.Add(form.Text + ": " + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
+                    // Mono's MessageBox draws its text itself, from this field.
+                    object kutuMetni = form.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(form);
+                    Metinler.Add(form.Text + ": " + kutuMetni + string.Join(" ", form.Controls.Cast<Control>().Select(c => c.Text)));
                     yanit(form);
                 }
             };
             zamanlayici.Start();
         }
 
-        /// <summary>Types into the form's text box, if it has one, and presses its OK button.</summary>
+        /// <summary>Types into the form's text box, if it has one, and presses its OK button (or closes it).</summary>
         public static void Onayla(Form form, string yazi)
         {
             foreach (TextBox kutu in form.Controls.OfType<TextBox>())
                 kutu.Text = yazi;
-            ((Button)form.AcceptButton).PerformClick();
+            if (form.AcceptButton != null)
+                ((Button)form.AcceptButton).PerformClick();
+            else
+                form.Close();
         }
 
         public void Dispose()

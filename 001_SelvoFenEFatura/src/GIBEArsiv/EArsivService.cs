@@ -300,7 +300,12 @@ namespace SelvoFen.EFatura.GIBEArsiv
                     webClient.DownloadFile(sourceFileUrl, targetFileUrl);
                 }
 
-                System.Diagnostics.Process.Start(targetFileUrl);
+                // Mono refuses to start a document ("Access denied") rather than hand it to the
+                // desktop's handler, so outside Windows the handler is started by name.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    System.Diagnostics.Process.Start("xdg-open", "\"" + targetFileUrl.Replace('\\', '/') + "\"");
+                else
+                    System.Diagnostics.Process.Start(targetFileUrl);
             }
 
         }
@@ -381,7 +386,13 @@ namespace SelvoFen.EFatura.GIBEArsiv
             string message = response.Message.ToString();
             if (response.Status == "200")
             {
-
+                Message links = JsonConvert.DeserializeObject<Message>(message);
+                if (belgeTuru == "pdf")
+                    result = links.pdf_url;
+                else if (belgeTuru == "html")
+                    result = links.html_url;
+                else if (belgeTuru == "zip")
+                    result = links.zip_url;
             }
             return result;
 
