@@ -70,11 +70,11 @@ namespace SelvoFen.Tests
             foreach (var dosya in Directory.GetFiles(klasor + "Yedeklerim")) File.Delete(dosya);
         }
 
-        [Fact]
-        public void Backup_VeritabaniniYedekleyipZipiFtpyeGunKlasorunaYukler()
+        /// <summary>The database the service backs up: it sends "&lt;folder&gt;DATA\MYDATA.FDB" to Firebird as text.</summary>
+        private void VeritabaniOlustur()
         {
-            // The service sends "<folder>DATA\MYDATA.FDB" to Firebird as text.
             string baglanti = "User ID=SYSDBA;Password=masterkey;Database=localhost:" + klasor + "DATA\\MYDATA.FDB";
+            FbConnection.ClearAllPools();
             FbConnection.CreateDatabase(baglanti, overwrite: true);
             using (var baglantiNesnesi = new FbConnection(baglanti))
             {
@@ -82,6 +82,12 @@ namespace SelvoFen.Tests
                 new FbCommand("CREATE TABLE CARI (ID INTEGER, AD VARCHAR(40))", baglantiNesnesi).ExecuteNonQuery();
                 new FbCommand("INSERT INTO CARI VALUES (1, 'Deneme')", baglantiNesnesi).ExecuteNonQuery();
             }
+        }
+
+        [Fact]
+        public void Backup_VeritabaniniYedekleyipZipiFtpyeGunKlasorunaYukler()
+        {
+            VeritabaniOlustur();
 
             new Service1().Backup();
 
@@ -106,6 +112,39 @@ namespace SelvoFen.Tests
             new Service1().Backup();
 
             Assert.Contains("Yedekleme Hatası:", File.ReadAllText(klasor + "service_log.txt"));
+
+            // A missing settings file is logged too, not lost in the timer.
+            File.Delete(klasor + "service_log.txt");
+            File.Delete(klasor + "AYARLAR/GENELAYARLAR.LOCAL");
+            new Service1().Backup();
+            Assert.Contains("Yedekleme Hatası:", File.ReadAllText(klasor + "service_log.txt"));
+        }
+
+        [Fact]
+        public void Backup_FtpyeYuklenemezseYedekSilinmezVeHataLogaYazilir()
+        {
+            VeritabaniOlustur();
+            File.WriteAllText(klasor + "AYARLAR/GENELAYARLAR.LOCAL", $"[Kurumsal]\nKurumsal={FtpSunucusu.Kurumsal}\nFtpAdress=ftp://127.0.0.1:{FtpSunucusu.BosPort()}\n");
+            File.Delete(klasor + "service_log.txt");
+
+            new Service1().Backup();
+
+            Assert.Contains("Yedekleme Hatası:", File.ReadAllText(klasor + "service_log.txt"));
+            Assert.Equal(new[] { ".fbk", ".zip" }, Directory.GetFiles(klasor + "Yedeklerim").Select(Path.GetExtension).OrderBy(u => u));
+        }
+
+        [Fact]
+        public void UploadFile_EksikUstDizinleriyleBirlikteYukler()
+        {
+            string dosya = Path.GetTempFileName();
+            File.WriteAllText(dosya, "yedek");
+
+            using (var istemci = new FTPClient(ftp.Adres, FtpSunucusu.Kurumsal, FtpSunucusu.Kurumsal + "@<PASSWORD_SUFFIX>"))
+                istemci.UploadFile(dosya, "arsiv/20261214");
+
+            string yuklenen = File.ReadAllText(Path.Combine(ftp.Kok, "arsiv", "20261214", Path.GetFileName(dosya)));
+            Directory.Delete(Path.Combine(ftp.Kok, "arsiv"), true);
+            Assert.Equal("yedek", yuklenen);
         }
 
         [Fact]

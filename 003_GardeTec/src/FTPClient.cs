@@ -49,6 +49,7 @@ public class FTPClient : IDisposable
         catch (Exception ex)
         {
             Logger.LogMessage("FileStream Hatası:" + ex.Message);
+            throw;
         }
 
         // Yanıt al
@@ -62,6 +63,7 @@ public class FTPClient : IDisposable
         catch (Exception ex)
         {
             Logger.LogMessage("FtpWebResponse Hatası:" + ex.Message);
+            throw;
         }       
     }
 
@@ -100,7 +102,9 @@ public class FTPClient : IDisposable
     {
         try
         {
-            FtpWebRequest request = (FtpWebRequest)WebRequest.Create(host);
+            // Üst dizin listelenir ve son parça aranır
+            int ayrac = remoteDirectory.LastIndexOf('/');
+            FtpWebRequest request = (FtpWebRequest)WebRequest.Create(ayrac > 0 ? $"{host}/{remoteDirectory.Substring(0, ayrac)}" : host);
             request.Method = WebRequestMethods.Ftp.ListDirectory;
             request.Credentials = new NetworkCredential(username, password);
 
@@ -111,7 +115,7 @@ public class FTPClient : IDisposable
                 string line;
                 while ((line = reader.ReadLine()) != null)
                 {
-                    if (line.Equals(remoteDirectory, StringComparison.OrdinalIgnoreCase))
+                    if (line.Equals(remoteDirectory.Substring(ayrac + 1), StringComparison.OrdinalIgnoreCase))
                     {
                         return true;
                     }
@@ -131,6 +135,13 @@ public class FTPClient : IDisposable
     // Remote dizini oluştur
     private void CreateDirectory(string remoteDirectory)
     {
+        // Eksik üst dizinler önce oluşturulur
+        int ayrac = remoteDirectory.LastIndexOf('/');
+        if (ayrac > 0 && !DirectoryExists(remoteDirectory.Substring(0, ayrac)))
+        {
+            CreateDirectory(remoteDirectory.Substring(0, ayrac));
+        }
+
         try
         {
             FtpWebRequest request = (FtpWebRequest)WebRequest.Create($"{host}/{remoteDirectory}");

@@ -1,6 +1,7 @@
 using FirebirdSql.Data.Services;
 using System;
 using System.ComponentModel;
+using System.Configuration;
 using System.IO;
 using System.Linq;
 using System.ServiceProcess;
@@ -17,32 +18,32 @@ namespace GardeTec
         private IContainer components = null;
         public void Backup()
         {
-            string currentDirectory = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
-            string dataPathFile = currentDirectory + "AYARLAR\\DataPath.local";
-
-            IniFile Settings = new IniFile();
-
-            string generalSettingsFile = currentDirectory + "AYARLAR\\GENELAYARLAR.LOCAL";
-            IniFile generalSettings = new IniFile();
-            string kurumsal = generalSettings.ReadValue(generalSettingsFile, "Kurumsal", "Kurumsal");
-            string ftpAdress = generalSettings.ReadValue(generalSettingsFile, "Kurumsal", "FtpAdress");
-            string myDataPath = "";
-            string myData = Settings.ReadValue(dataPathFile, "DataYolu", "MYDATA");
-
-            if (myData != null && myData.Contains(":"))
-            {
-                myDataPath = myData;
-            }
-            else
-            {
-                myDataPath = currentDirectory + "DATA\\MYDATA.FDB";
-            }
-
-            string fbkFilePath = currentDirectory + "Yedeklerim\\" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm") + ".fbk";
-            string zipFilePath = currentDirectory + "Yedeklerim\\" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm") + ".zip";
-            string connectionString = "User ID=SYSDBA;Password=masterkey;Database=localhost:" + myDataPath;
             try
             {
+                string currentDirectory = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
+                string dataPathFile = currentDirectory + "AYARLAR\\DataPath.local";
+
+                IniFile Settings = new IniFile();
+
+                string generalSettingsFile = currentDirectory + "AYARLAR\\GENELAYARLAR.LOCAL";
+                IniFile generalSettings = new IniFile();
+                string kurumsal = generalSettings.ReadValue(generalSettingsFile, "Kurumsal", "Kurumsal");
+                string ftpAdress = generalSettings.ReadValue(generalSettingsFile, "Kurumsal", "FtpAdress");
+                string myDataPath = "";
+                string myData = Settings.ReadValue(dataPathFile, "DataYolu", "MYDATA");
+
+                if (myData != null && myData.Contains(":"))
+                {
+                    myDataPath = myData;
+                }
+                else
+                {
+                    myDataPath = currentDirectory + "DATA\\MYDATA.FDB";
+                }
+
+                string fbkFilePath = currentDirectory + "Yedeklerim\\" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm") + ".fbk";
+                string zipFilePath = currentDirectory + "Yedeklerim\\" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm") + ".zip";
+                string connectionString = "User ID=" + ConfigurationManager.AppSettings["VeritabaniKullanici"] + ";Password=" + ConfigurationManager.AppSettings["VeritabaniSifre"] + ";Database=localhost:" + myDataPath;
                 using (var file = File.Create(fbkFilePath))
                 {
                     FbStreamingBackup backupService
@@ -54,10 +55,11 @@ namespace GardeTec
 
                 }
                 ZipHelper.Zip(fbkFilePath, zipFilePath);
-                FTPClient client = new FTPClient(ftpAdress, kurumsal, $"{kurumsal}@<PASSWORD_SUFFIX>");
-                string ftpPath = DateTime.Now.ToString("yyyyMMdd");
-                client.UploadFile(zipFilePath, ftpPath);
-                client.Dispose();
+                using (FTPClient client = new FTPClient(ftpAdress, kurumsal, $"{kurumsal}@<PASSWORD_SUFFIX>"))
+                {
+                    string ftpPath = DateTime.Now.ToString("yyyyMMdd");
+                    client.UploadFile(zipFilePath, ftpPath);
+                }
                 File.Delete(fbkFilePath);
                 File.Delete(zipFilePath);
 
