@@ -85,6 +85,14 @@ namespace SelvoFen.Tests
             var sorguYaniti = EarsivSunucusu.Yanit(sorgu);
             Assert.Equal("1000", sorguYaniti.EFaturaSonucKod);
             Assert.Equal(yanit.Ettn, sorguYaniti.Ettn);
+
+            // A query that fails leaves the saved response as it was.
+            var bilinmeyen = Kayitli(yanit);
+            bilinmeyen.Id = "999999";
+            string hataliSorgu = EarsivSunucusu.IstekYaz("GetInvoiceInformation", bilinmeyen);
+            File.Copy(sorgu.Replace("request", "response"), hataliSorgu.Replace("request", "response"));
+            Assert.Contains("Fatura Sorgulanırken Bir Hata Oluştu", Calistir(hataliSorgu).Metinler.Single());
+            Assert.Equal("1000", EarsivSunucusu.Yanit(hataliSorgu).EFaturaSonucKod);
         }
 
         [Fact]

@@ -323,6 +323,8 @@ namespace SelvoFen.EFatura.GIBEArsiv
             catch (Exception ex)
             {
                 message = "Fatura Sorgulanırken Bir Hata Oluştu.Hata Mesajı:" + ex.Message.ToString();
+                Messages.ShowDialog(message, "Fatura Bilgisi");
+                return;
             }
             if (gibDetail.OnayDurumu == "Onaylandı" || gibDetail.OnayDurumu == "Onaylandi")
             {
@@ -592,7 +594,10 @@ namespace SelvoFen.EFatura.GIBEArsiv
                     genel_toplam = invLine.GenelToplam,
                     sira = sira.ToString(),
                     fatura_tarihi = invLine.FaturaTarihi,
-                    fatura_saati = invLine.FaturaSaati
+                    fatura_saati = invLine.FaturaSaati,
+                    tevkifatKodu = invLine.TevkifatKodu,
+                    tevkifatTutari = invLine.TevkifatTutari,
+                    tevkifatOrani = invLine.TevkifatOrani,
                 };
 
                 faturaSatir.Add(satir);
@@ -722,7 +727,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
                     Messages.ShowDialog(message, "Uyarı");
                 }
 
-                if (gibFaturaId == "0")
+                if (string.IsNullOrEmpty(gibFaturaId) || gibFaturaId == "0")
                 {
                     Logout();
                     return;
@@ -818,12 +823,19 @@ namespace SelvoFen.EFatura.GIBEArsiv
             message = "Faturanız Başarıyla Gönderildi ve İmzalandı.";
 
             GibDetail gibDetail = new GibDetail();
-            gibDetail = GetInvoice(gibFaturaId);
+            try
+            {
+                gibDetail = GetInvoice(gibFaturaId);
 
-            responseModel.SeriNoFaturaNo = gibDetail.BelgeNumarasi;
-            responseModel.FaturaNo = Convert.ToInt64(GeneralFunctions.ExtractNumber(gibDetail.BelgeNumarasi)).ToString();
-            responseModel.SeriNo = GeneralFunctions.ExtractChar(gibDetail.BelgeNumarasi);
-            responseModel.Ettn = gibDetail.Ettn;
+                responseModel.SeriNoFaturaNo = gibDetail.BelgeNumarasi;
+                responseModel.FaturaNo = Convert.ToInt64(GeneralFunctions.ExtractNumber(gibDetail.BelgeNumarasi)).ToString();
+                responseModel.SeriNo = GeneralFunctions.ExtractChar(gibDetail.BelgeNumarasi);
+                responseModel.Ettn = gibDetail.Ettn;
+            }
+            catch (Exception ex)
+            {
+                message = message + Environment.NewLine + "Fatura Sorgulanırken Bir Hata Oluştu.Hata Mesajı:" + ex.Message.ToString();
+            }
             responseModel.GibGonderildi = "1";
             responseModel.EFaturaSonucKod = "1000";
             responseModel.EFaturaSonucKodAciklama = "Onaylandi";
