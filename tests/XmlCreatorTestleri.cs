@@ -35,6 +35,12 @@ namespace SelvoFen.Tests
             return model;
         }
 
+        /// <summary>The names of the root's children, kept in document order, that are among the given ones.</summary>
+        private static string[] Sira(XDocument doc, params string[] adlar)
+        {
+            return doc.Root.Elements().Select(e => e.Name.LocalName).Where(adlar.Contains).ToArray();
+        }
+
         private XDocument Olustur(EfRequestModel model, GibUser kullanici)
         {
             string metin = new XmlCreator().GetEdmXmlDocument(model, dosya, true, kullanici);
@@ -97,14 +103,35 @@ namespace SelvoFen.Tests
             var model = Fatura();
             model.EfInvoice.KamuFaturasi = 1;
             model.EfInvoice.TahsilatVknForBuyerCustomer = "9990000001";
+            model.EfInvoice.TahsilatCustomerVergiDairesi = "Çankaya";
             model.EfInvoice.OdemeSekliKod = "42";
             model.EfInvoice.IbanForKamu = "TR000000000000000000000001";
+            model.EfInvoice.VadeTarihi = new DateTime(2027, 1, 14);
 
             var doc = Olustur(model, new GibUser());
-            Assert.Equal("9990000001", doc.Root.Element(cac + "BuyerCustomerParty").Descendants(cbc + "ID").Single().Value);
+            var alici = doc.Root.Element(cac + "BuyerCustomerParty");
+            Assert.Equal("9990000001", alici.Descendants(cbc + "ID").Single().Value);
+            Assert.Equal("Çankaya", alici.Element(cac + "Party").Element(cac + "PartyTaxScheme").Element(cac + "TaxScheme").Element(cbc + "Name").Value);
             var odeme = doc.Root.Element(cac + "PaymentMeans");
+            Assert.Equal(new[] { cbc + "PaymentMeansCode", cac + "PayeeFinancialAccount" }, odeme.Elements().Select(e => e.Name));
             Assert.Equal("TR000000000000000000000001", odeme.Element(cac + "PayeeFinancialAccount").Element(cbc + "ID").Value);
             Assert.Equal("42", odeme.Element(cbc + "PaymentMeansCode").Value);
+            Assert.Equal(new[] { "AccountingSupplierParty", "AccountingCustomerParty", "BuyerCustomerParty", "PaymentMeans", "PaymentTerms", "AllowanceCharge" },
+                Sira(doc, "AccountingSupplierParty", "AccountingCustomerParty", "BuyerCustomerParty", "PaymentMeans", "PaymentTerms", "AllowanceCharge"));
+        }
+
+        [Fact]
+        public void OdemeHesabiVeTelefon_IbanYazilirTekTelefon()
+        {
+            var model = Fatura();
+            model.EfInvoice.OdemeSekliKod = "42";
+            model.EfInvoice.Iban = "TR000000000000000000000002";
+            model.EfCompany.Tel1 = "02160000000";
+            model.EfCompany.Tel2 = "02160000001";
+
+            var doc = Olustur(model, new GibUser());
+            Assert.Equal("TR000000000000000000000002", doc.Root.Element(cac + "PaymentMeans").Element(cac + "PayeeFinancialAccount").Element(cbc + "ID").Value);
+            Assert.Equal("02160000000", doc.Descendants(cac + "Contact").Elements(cbc + "Telephone").Single().Value);
         }
 
         [Fact]
@@ -130,6 +157,22 @@ namespace SelvoFen.Tests
             Assert.Contains("1111111111", kimlikler);
             Assert.DoesNotContain("1234567890", kimlikler);
             Assert.Equal("urn:mail:defaultgb@edmbilisim.com.tr", doc.Root.Element(cbc + "senderAlias").Value);
+        }
+
+        [Fact]
+        public void Yedek_CanliGibKullanicisiylaSaticiAdiTekTelefonVeOdemeSirasi()
+        {
+            var model = Fatura();
+            model.EfCompany.Tel1 = "02160000000";
+            model.EfCompany.Tel2 = "02160000001";
+            model.EfInvoice.OdemeSekliKod = "42";
+            model.EfInvoice.VadeTarihi = new DateTime(2027, 1, 14);
+
+            var doc = XDocument.Parse(new XmlCreatorYedek().GetEdmXmlDocument(model, dosya, true, new GibUser { ReceiverAlias = "urn:mail:pk@x", CompanyTitle = "Ali Veli Can" }));
+            var satici = doc.Root.Element(cac + "AccountingSupplierParty");
+            Assert.Equal("Selvo A.Ş.", satici.Descendants(cac + "PartyName").Single().Element(cbc + "Name").Value);
+            Assert.Equal("02160000000", satici.Descendants(cbc + "Telephone").Single().Value);
+            Assert.Equal(new[] { "PaymentMeans", "PaymentTerms" }, Sira(doc, "PaymentMeans", "PaymentTerms"));
         }
     }
 }

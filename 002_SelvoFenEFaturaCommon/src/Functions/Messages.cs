@@ -96,7 +96,8 @@ namespace SelvoFen.EFatura.Common.Functions
             prompt.Height = textLabel.Height + confirmation.Height + 80;
             // Only OK returns the label text; closing the window any other way returns an empty
             // string.
-            return prompt.ShowDialog() == DialogResult.OK ? textLabel.Text : "";
+            using (prompt)
+                return prompt.ShowDialog() == DialogResult.OK ? textLabel.Text : "";
         }
     }
 }

@@ -26,7 +26,8 @@ namespace SelvoFen.EFatura.Common.Functions
             prompt.Controls.Add(confirmation);
             prompt.AcceptButton = confirmation;
             prompt.Height = confirmation.Bottom + 60;
-            return prompt.ShowDialog() == DialogResult.OK ? textBox.Text : "";
+            using (prompt)
+                return prompt.ShowDialog() == DialogResult.OK ? textBox.Text : "";
         }
     }
 }

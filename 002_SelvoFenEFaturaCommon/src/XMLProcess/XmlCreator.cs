@@ -98,33 +98,6 @@ namespace SelvoFen.Efatura.Common.XMLProcess
             // The count comes from the same list the line loop below walks, so it matches the
             // number of InvoiceLine elements.
             sb.Append("<cbc:LineCountNumeric>" + invoice.EfInvoiceLines.Count.ToString() + "</cbc:LineCountNumeric>");
-            // Public-sector invoices name the collecting party by VKN here. The same flag also
-            // forces a PaymentMeans block further down.
-            if (invoice.KamuFaturasi == 1)
-            {
-                sb.Append("<cac:BuyerCustomerParty>");
-                sb.Append("<cac:Party>");
-                sb.Append("<cac:PartyIdentification>");
-                sb.Append("<cbc:ID schemeID=\"VKN\">" + XmlText(invoice.TahsilatVknForBuyerCustomer) + "</cbc:ID>"); //VKN
-                sb.Append("</cac:PartyIdentification>");
-                sb.Append("<cac:PartyName>");
-                sb.Append("<cbc:Name>" + XmlText(invoice.TahsilatCustomerName) + "</cbc:Name>");
-                sb.Append("</cac:PartyName>");
-                sb.Append("<cac:PostalAddress>");
-                sb.Append("<cbc:BuildingName>" + XmlText(invoice.TahsilatCustomerAdres) + "</cbc:BuildingName>");
-                sb.Append("<cbc:CitySubdivisionName>" + XmlText(invoice.TahsilatCustomerIlce) + "</cbc:CitySubdivisionName>");
-                sb.Append("<cbc:CityName>" + XmlText(invoice.TahsilatCustomerIl) + "</cbc:CityName>");
-                sb.Append("<cac:Country>");
-                sb.Append("<cbc:IdentificationCode>TR</cbc:IdentificationCode>");
-                sb.Append("<cbc:Name>Türkiye</cbc:Name>");
-                sb.Append("</cac:Country>");
-                sb.Append("</cac:PostalAddress>");
-                sb.Append("<cac:TaxScheme>");
-                sb.Append("<cbc:Name>" + XmlText(invoice.TahsilatCustomerVergiDairesi) + "</cbc:Name>");
-                sb.Append("</cac:TaxScheme>");
-                sb.Append("</cac:Party>");
-                sb.Append("</cac:BuyerCustomerParty>");
-            }
             sb.Append("<cac:AccountingSupplierParty>");//<AccountingSupplierParty> opening tag started
             sb.Append("<cac:Party>");
             sb.Append("<cbc:WebsiteURI>" + XmlText(company.WebSite) + "</cbc:WebsiteURI>");
@@ -165,21 +138,21 @@ namespace SelvoFen.Efatura.Common.XMLProcess
             sb.Append("</cac:TaxScheme>");
             sb.Append("</cac:PartyTaxScheme>");
             sb.Append("<cac:Contact>");
-            // Each telephone is written only when non-empty, so Contact can hold zero to four
-            // Telephone elements. Email is always written.
+            // Contact holds at most one Telephone: the first non-empty of the four numbers. Email
+            // is always written.
             if (!string.IsNullOrEmpty(company.Tel1))
             {
                 sb.Append("<cbc:Telephone>" + XmlText(company.Tel1) + "</cbc:Telephone>");
             }
-            if (!string.IsNullOrEmpty(company.Tel2))
+            else if (!string.IsNullOrEmpty(company.Tel2))
             {
                 sb.Append("<cbc:Telephone>" + XmlText(company.Tel2) + "</cbc:Telephone>");
             }
-            if (!string.IsNullOrEmpty(company.Tel3))
+            else if (!string.IsNullOrEmpty(company.Tel3))
             {
                 sb.Append("<cbc:Telephone>" + XmlText(company.Tel3) + "</cbc:Telephone>");
             }
-            if (!string.IsNullOrEmpty(company.Tel4))
+            else if (!string.IsNullOrEmpty(company.Tel4))
             {
                 sb.Append("<cbc:Telephone>" + XmlText(company.Tel4) + "</cbc:Telephone>");
             }
@@ -227,6 +200,53 @@ namespace SelvoFen.Efatura.Common.XMLProcess
             }
             sb.Append("</cac:Party>");
             sb.Append("</cac:AccountingCustomerParty>");
+            // Public-sector invoices name the collecting party by VKN here, after the supplier and
+            // customer parties. Their payment account is IbanForKamu further down.
+            if (invoice.KamuFaturasi == 1)
+            {
+                sb.Append("<cac:BuyerCustomerParty>");
+                sb.Append("<cac:Party>");
+                sb.Append("<cac:PartyIdentification>");
+                sb.Append("<cbc:ID schemeID=\"VKN\">" + XmlText(invoice.TahsilatVknForBuyerCustomer) + "</cbc:ID>"); //VKN
+                sb.Append("</cac:PartyIdentification>");
+                sb.Append("<cac:PartyName>");
+                sb.Append("<cbc:Name>" + XmlText(invoice.TahsilatCustomerName) + "</cbc:Name>");
+                sb.Append("</cac:PartyName>");
+                sb.Append("<cac:PostalAddress>");
+                sb.Append("<cbc:BuildingName>" + XmlText(invoice.TahsilatCustomerAdres) + "</cbc:BuildingName>");
+                sb.Append("<cbc:CitySubdivisionName>" + XmlText(invoice.TahsilatCustomerIlce) + "</cbc:CitySubdivisionName>");
+                sb.Append("<cbc:CityName>" + XmlText(invoice.TahsilatCustomerIl) + "</cbc:CityName>");
+                sb.Append("<cac:Country>");
+                sb.Append("<cbc:IdentificationCode>TR</cbc:IdentificationCode>");
+                sb.Append("<cbc:Name>Türkiye</cbc:Name>");
+                sb.Append("</cac:Country>");
+                sb.Append("</cac:PostalAddress>");
+                sb.Append("<cac:PartyTaxScheme>");
+                sb.Append("<cac:TaxScheme>");
+                sb.Append("<cbc:Name>" + XmlText(invoice.TahsilatCustomerVergiDairesi) + "</cbc:Name>");
+                sb.Append("</cac:TaxScheme>");
+                sb.Append("</cac:PartyTaxScheme>");
+                sb.Append("</cac:Party>");
+                sb.Append("</cac:BuyerCustomerParty>");
+            }
+            // PaymentMeans opens with its required PaymentMeansCode, so it is written only when
+            // OdemeSekliKod is set. The PayeeFinancialAccount after the code carries IbanForKamu on a
+            // public-sector invoice and Iban on any other, when that one is set.
+            string payeeIban = invoice.KamuFaturasi == 1 ? invoice.IbanForKamu : invoice.Iban;
+            if (!string.IsNullOrEmpty(invoice.OdemeSekliKod))
+            {
+                sb.Append("<cac:PaymentMeans>");
+                sb.Append("<cbc:PaymentMeansCode>" + XmlText(invoice.OdemeSekliKod) + "</cbc:PaymentMeansCode>"); //1 (Nakit)	2(Kredi Kartı)	10 (Havale)
+                if (!string.IsNullOrEmpty(payeeIban))
+                {
+                    sb.Append("<cac:PayeeFinancialAccount>");
+                    sb.Append("<cbc:ID>" + XmlText(payeeIban) + "</cbc:ID>");
+                    sb.Append("<cbc:CurrencyCode>" + currencyCode + "</cbc:CurrencyCode>");
+                    sb.Append("<cbc:PaymentNote>" + XmlText(invoice.PmNoteForPayeeFinancialAccount) + "</cbc:PaymentNote>");
+                    sb.Append("</cac:PayeeFinancialAccount>");
+                }
+                sb.Append("</cac:PaymentMeans>");
+            }
             // VadeTarihi is nullable. The null-conditional call yields null when there is no due
             // date, so PaymentTerms appears only when a date is set.
             if (!string.IsNullOrEmpty(invoice.VadeTarihi?.ToString("yyyy-MM-dd")))
@@ -234,31 +254,6 @@ namespace SelvoFen.Efatura.Common.XMLProcess
                 sb.Append("<cac:PaymentTerms>");
                 sb.Append("<cbc:PaymentDueDate>" + invoice.VadeTarihi?.ToString("yyyy-MM-dd") + "</cbc:PaymentDueDate>");
                 sb.Append("</cac:PaymentTerms>");
-            }
-            // The outer test and isPaymentMeans differ. If only Iban is set, with no OdemeSekliKod
-            // and no public-sector flag, nothing is written. A public-sector invoice gets its
-            // PayeeFinancialAccount only when Iban or OdemeSekliKod is also set, and even then it
-            // uses IbanForKamu, not Iban.
-            if (!string.IsNullOrEmpty(invoice.Iban) || !string.IsNullOrEmpty(invoice.OdemeSekliKod))
-            {
-                bool isPaymentMeans = false;
-                isPaymentMeans = !string.IsNullOrEmpty(invoice.OdemeSekliKod);
-                isPaymentMeans = isPaymentMeans || invoice.KamuFaturasi == 1;
-                if (isPaymentMeans) sb.Append("<cac:PaymentMeans>");
-
-                if (invoice.KamuFaturasi == 1)
-                {
-                    sb.Append("<cac:PayeeFinancialAccount>");
-                    sb.Append("<cbc:ID>" + XmlText(invoice.IbanForKamu) + "</cbc:ID>");
-                    sb.Append("<cbc:CurrencyCode>" + currencyCode + "</cbc:CurrencyCode>");
-                    sb.Append("<cbc:PaymentNote>" + XmlText(invoice.PmNoteForPayeeFinancialAccount) + "</cbc:PaymentNote>");
-                    sb.Append("</cac:PayeeFinancialAccount>");
-                }
-                if (!string.IsNullOrEmpty(invoice.OdemeSekliKod))
-                {
-                    sb.Append("<cbc:PaymentMeansCode>" + XmlText(invoice.OdemeSekliKod) + "</cbc:PaymentMeansCode>"); //1 (Nakit)	2(Kredi Kartı)	10 (Havale)
-                }
-                if (isPaymentMeans) sb.Append("</cac:PaymentMeans>");
             }
             // The document-level allowance is always written, even when IskontoToplam is zero.
             sb.Append("<cac:AllowanceCharge>");

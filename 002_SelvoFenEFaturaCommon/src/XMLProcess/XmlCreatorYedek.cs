@@ -23,10 +23,10 @@ namespace SelvoFen.Efatura.Common.XMLProcess
         }
 
         /// <summary>
-        /// isLive picks where the party identifiers come from. With a GIB user, the buyer alias and
-        /// title come from that user. Without one, the profile is forced to EARSIVFATURA and no
-        /// receiver alias is written. When not live, fixed sender and receiver values replace the
-        /// real ones.
+        /// isLive picks where the party identifiers come from. With a GIB user, the buyer alias
+        /// comes from that user; the supplier is always named by the company's SirketAdi. Without
+        /// one, the profile is forced to EARSIVFATURA and no receiver alias is written. When not
+        /// live, fixed sender and receiver values replace the real ones.
         /// </summary>
         public string GetEdmXmlDocument(EfRequestModel model, string xmlFileNameForSave, bool isLive, GibUser gibUser)
         {
@@ -136,7 +136,7 @@ namespace SelvoFen.Efatura.Common.XMLProcess
             sbStr.Append("<cbc:ID schemeID=\"TICARETSICILNO\">" + SecurityElement.Escape(company.TicaretSicilNo) + "</cbc:ID>");
             sbStr.Append("</cac:PartyIdentification>");
             sbStr.Append("<cac:PartyName>");
-            sbStr.Append("<cbc:Name>" + SecurityElement.Escape(receiverName) + "</cbc:Name>");
+            sbStr.Append("<cbc:Name>" + SecurityElement.Escape(company.SirketAdi) + "</cbc:Name>");
             sbStr.Append("</cac:PartyName>");
             sbStr.Append("<cac:PostalAddress>");
             sbStr.Append("<cbc:BuildingName>" + SecurityElement.Escape(company.Adres) + "</cbc:BuildingName>");
@@ -153,21 +153,20 @@ namespace SelvoFen.Efatura.Common.XMLProcess
             sbStr.Append("</cac:TaxScheme>");
             sbStr.Append("</cac:PartyTaxScheme>");
             sbStr.Append("<cac:Contact>");
-            // Each non-empty phone number becomes its own Telephone element, from zero to four of
-            // them.
+            // Contact holds at most one Telephone: the first non-empty phone number.
             if (!string.IsNullOrEmpty(company.Tel1))
             {
                 sbStr.Append("<cbc:Telephone>" + SecurityElement.Escape(company.Tel1) + "</cbc:Telephone>");
             }
-            if (!string.IsNullOrEmpty(company.Tel2))
+            else if (!string.IsNullOrEmpty(company.Tel2))
             {
                 sbStr.Append("<cbc:Telephone>" + SecurityElement.Escape(company.Tel2) + "</cbc:Telephone>");
             }
-            if (!string.IsNullOrEmpty(company.Tel3))
+            else if (!string.IsNullOrEmpty(company.Tel3))
             {
                 sbStr.Append("<cbc:Telephone>" + SecurityElement.Escape(company.Tel3) + "</cbc:Telephone>");
             }
-            if (!string.IsNullOrEmpty(company.Tel4))
+            else if (!string.IsNullOrEmpty(company.Tel4))
             {
                 sbStr.Append("<cbc:Telephone>" + SecurityElement.Escape(company.Tel4) + "</cbc:Telephone>");
             }
@@ -210,6 +209,13 @@ namespace SelvoFen.Efatura.Common.XMLProcess
             sbStr.Append("</cac:PartyTaxScheme>");
             sbStr.Append("</cac:Party>");
             sbStr.Append("</cac:AccountingCustomerParty>");
+            // PaymentMeans is written only when a payment code is present, and before PaymentTerms.
+            if (!string.IsNullOrEmpty(invoice.OdemeSekliKod))
+            {
+                sbStr.Append("<cac:PaymentMeans>");
+                sbStr.Append("<cbc:PaymentMeansCode>" + SecurityElement.Escape(invoice.OdemeSekliKod) + "</cbc:PaymentMeansCode>");
+                sbStr.Append("</cac:PaymentMeans>");
+            }
             // VadeTarihi is nullable. A null due date gives a null string, so PaymentTerms is
             // omitted entirely.
             if (!string.IsNullOrEmpty(invoice.VadeTarihi?.ToString("yyyy-MM-dd")))
@@ -217,13 +223,6 @@ namespace SelvoFen.Efatura.Common.XMLProcess
                 sbStr.Append("<cac:PaymentTerms>");
                 sbStr.Append("<cbc:PaymentDueDate>" + invoice.VadeTarihi?.ToString("yyyy-MM-dd") + "</cbc:PaymentDueDate>");
                 sbStr.Append("</cac:PaymentTerms>");
-            }
-            // PaymentMeans is written only when a payment code is present.
-            if (!string.IsNullOrEmpty(invoice.OdemeSekliKod))
-            {
-                sbStr.Append("<cac:PaymentMeans>");
-                sbStr.Append("<cbc:PaymentMeansCode>" + SecurityElement.Escape(invoice.OdemeSekliKod) + "</cbc:PaymentMeansCode>");
-                sbStr.Append("</cac:PaymentMeans>");
             }
 
             // This document-level discount is always written, with ChargeIndicator false, even
