@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Configuration;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.ServiceProcess;
 
 
@@ -43,7 +44,9 @@ namespace GardeTec
 
                 string fbkFilePath = currentDirectory + "Yedeklerim\\" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm") + ".fbk";
                 string zipFilePath = currentDirectory + "Yedeklerim\\" + DateTime.Now.ToString("yyyy-MM-dd-HH-mm") + ".zip";
-                string connectionString = "User ID=" + ConfigurationManager.AppSettings["VeritabaniKullanici"] + ";Password=" + ConfigurationManager.AppSettings["VeritabaniSifre"] + ";Database=localhost:" + myDataPath;
+                // The Firebird account comes from the service's own GardeTec.exe.config, read afresh on each run.
+                KeyValueConfigurationCollection databaseSettings = ConfigurationManager.OpenExeConfiguration(Assembly.GetExecutingAssembly().Location).AppSettings.Settings;
+                string connectionString = "User ID=" + databaseSettings["VeritabaniKullanici"].Value + ";Password=" + databaseSettings["VeritabaniSifre"].Value + ";Database=localhost:" + myDataPath;
                 using (var file = File.Create(fbkFilePath))
                 {
                     FbStreamingBackup backupService
