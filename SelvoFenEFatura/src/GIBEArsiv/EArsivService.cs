@@ -59,7 +59,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
 
         public Mukellef GetMukellef(string vergiNo)
         {
-            var client = new RestClient(MyConsts.BaseUrl + "vkn-getir");
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.GetVkNo);
             client.Timeout = -1;
             RestRequest request = new RestRequest(Method.POST);
             request.AddHeader("Authorization", MyConsts.ApiKey);
@@ -88,7 +88,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         {
             WhatsMyIp();
 
-            var client = new RestClient(MyConsts.BaseUrl + "fatura-detay/" + faturaId);
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.GetInvoiceDetail + "/" + faturaId);
             client.Timeout = -1;
             RestRequest request = new RestRequest(Method.GET);
             request.AddHeader("Authorization", MyConsts.ApiKey);
@@ -120,7 +120,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         public string GetPhoneNumberForSign(string faturaId)
         {
             string phoneNumber = "";
-            var client = new RestClient(MyConsts.BaseUrl + "gib-gsm-getir");
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.GetPhoneNumberForSign);
             client.Timeout = -1;
 
             RestRequest request = new RestRequest(Method.POST);
@@ -139,7 +139,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         public bool CreateGIBDraft(string faturaId)
         {
             bool result = false;
-            var client = new RestClient(MyConsts.BaseUrl + "gib-taslak-olustur/" + faturaId);
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.CreateGIBDraft + "/" + faturaId);
             client.Timeout = -1;
 
             RestRequest request = new RestRequest(Method.GET);
@@ -160,7 +160,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         {
             bool result = false;
             string message;
-            var client = new RestClient(MyConsts.BaseUrl + "gib-taslak-iptal/" + gibFaturaId);
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.DeleteGIBDraft + "/" + gibFaturaId);
             client.Timeout = -1;
 
 
@@ -201,7 +201,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         public bool SendSmsForSign(string faturaId)
         {
             bool result = false;
-            var client = new RestClient(MyConsts.BaseUrl + "gib-imzala-sms");
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.SendSmsForSign);
             client.Timeout = -1;
             var request = new RestRequest(Method.POST);
             request.AddHeader("Authorization", MyConsts.ApiKey);
@@ -219,7 +219,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         public bool Sign(string faturaId, string sifre)
         {
             bool result = false;
-            var client = new RestClient(MyConsts.BaseUrl + "gib-taslak-imzala");
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.Sign);
             client.Timeout = -1;
             var request = new RestRequest(RestSharp.Method.POST);
             request.AddHeader("Authorization", MyConsts.ApiKey);
@@ -237,7 +237,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         }
         public void DeleteInvoice(string faturaId)
         {
-            var client = new RestClient(MyConsts.BaseUrl + "fatura-sil/" + faturaId);
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.DeleteInvoice + "/" + faturaId);
             client.Timeout = -1;
 
             RestRequest request = new RestRequest(Method.GET);
@@ -249,7 +249,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         }
         public void GetBirimler()
         {
-            var client = new RestClient(MyConsts.BaseUrl + "birimleri-getir");
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.GetBirimler);
             client.Timeout = -1;
             RestRequest request = new RestRequest(Method.GET);
             request.AddHeader("Authorization", MyConsts.ApiKey);
@@ -279,7 +279,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
             {
                 fileExtension = "xml";
             }
-            var client = new RestClient(MyConsts.DownloadUrl + "newDownload/" + ettn + "/" + fileExtension);
+            var client = new RestClient(MyConsts.DownloadUrl + MyConsts.GetUrl + "/" + ettn + "/" + fileExtension);
             client.Timeout = -1;
 
             RestRequest request = new RestRequest(Method.GET);
@@ -360,7 +360,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         public bool SendEmailInvoice(string faturaId, string eMail)
         {
             bool result = false;
-            var client = new RestClient(MyConsts.BaseUrl + "fatura-mail-gonder");
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.SendEmailInvoice);
             client.Timeout = -1;
             var request = new RestRequest(Method.POST);
             request.AddHeader("Authorization", MyConsts.ApiKey);
@@ -378,7 +378,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         public string GetFaturaLink(string faturaId, string belgeTuru)
         {
             string result = "";
-            var client = new RestClient(MyConsts.BaseUrl + "gib_fatura_senkronize/" + faturaId);
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.GetFaturaLink + "/" + faturaId);
             client.Timeout = -1;
             var request = new RestRequest(Method.GET);
             request.AddHeader("Authorization", MyConsts.ApiKey);
@@ -408,7 +408,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
                 return false;
 
             bool result = false;
-            var client = new RestClient(MyConsts.BaseUrl + "fatura-sms-gonder");
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.SendSMSInvoice);
             client.Timeout = -1;
             var request = new RestRequest(Method.POST);
             request.AddHeader("Authorization", MyConsts.ApiKey);
@@ -426,7 +426,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
 
         public string CreateInvoiceWithRestSharp()
         {
-            var client = new RestClient(MyConsts.BaseUrl + "yeni-fatura-olustur");
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.CreateInvoice);
             client.Timeout = -1;
             var request = new RestRequest(RestSharp.Method.POST);
             request.AddHeader("Authorization", MyConsts.ApiKey);
@@ -606,7 +606,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
 
             fatura.satir_table = faturaSatir;
 
-            var httpRequest = (HttpWebRequest)WebRequest.CreateHttp(MyConsts.BaseUrl + "yeni-fatura-olustur");
+            var httpRequest = (HttpWebRequest)WebRequest.CreateHttp(MyConsts.BaseUrl + MyConsts.CreateInvoice);
             httpRequest.Method = "POST";
             httpRequest.ContentType = "application/json";
 
@@ -641,7 +641,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
 
         public void Logout()
         {
-            var client = new RestClient(MyConsts.BaseUrl + "gibLogOut");
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.GibLogOut);
             client.Timeout = -1;
             RestRequest request = new RestRequest(Method.GET);
             request.AddHeader("Authorization", MyConsts.ApiKey);
@@ -684,7 +684,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
         public bool GibCheck()
         {
             bool result = false;
-            var client = new RestClient(MyConsts.BaseUrl + "gibCheck");
+            var client = new RestClient(MyConsts.BaseUrl + MyConsts.GibCheck);
             client.Timeout = -1;
             RestRequest request = new RestRequest(Method.GET);
             request.AddHeader("Authorization", MyConsts.ApiKey);
