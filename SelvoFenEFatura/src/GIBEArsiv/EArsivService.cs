@@ -99,20 +99,10 @@ namespace SelvoFen.EFatura.GIBEArsiv
             Data gibInvoiceData = gibInvoiceResponse.Data;
 
             GibDetail gibInvoiceDetail = JsonConvert.DeserializeObject<GibDetail>(gibInvoiceData.GibDetail.ToString());
-            var invoiceNo = gibInvoiceDetail.BelgeNumarasi;
-            var invoiceDate = gibInvoiceDetail.belgeTarihi;
 
             var serieNo = GeneralFunctions.ExtractChar(gibInvoiceDetail.BelgeNumarasi);
             var number1 = Regex.Match(gibInvoiceDetail.BelgeNumarasi, @"\d+").Value;
             var number2 = GeneralFunctions.ExtractNumber(gibInvoiceDetail.BelgeNumarasi);
-            var ettn = gibInvoiceDetail.Ettn;
-            var fatura_id = gibInvoiceDetail.Fatura_id;
-            var html_url = gibInvoiceDetail.Html_url;
-            var pdf_url = gibInvoiceDetail.Pdf_url;
-            var xml_url = gibInvoiceDetail.Xml_url;
-            var uid = gibInvoiceDetail.uid;
-            var oid = gibInvoiceDetail.Oid;
-            var onaydurumu = gibInvoiceDetail.OnayDurumu;
 
             return gibInvoiceDetail;
 
@@ -229,7 +219,6 @@ namespace SelvoFen.EFatura.GIBEArsiv
 
             MyResponse response = JsonConvert.DeserializeObject<MyResponse>(restSharpResponse.Content);
 
-            var ms = 1;
             if (response.Status == "200")
                 result = true;
 
@@ -293,8 +282,8 @@ namespace SelvoFen.EFatura.GIBEArsiv
             {
                 DirectoryInfo exeDir = new DirectoryInfo(Assembly.GetExecutingAssembly().Location);
 
-                var avarageParent = exeDir.Parent.Parent.FullName;
-                string targetFileUrl = avarageParent + @"\Ebelge\" + gibNo + "." + fileExtension;
+                var parentDir = exeDir.Parent.Parent.FullName;
+                string targetFileUrl = parentDir + @"\Ebelge\" + gibNo + "." + fileExtension;
                 using (WebClient webClient = new WebClient())
                 {
                     webClient.DownloadFile(sourceFileUrl, targetFileUrl);
@@ -402,8 +391,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
 
         public bool SendSMSInvoice(string faturaId, string gsm, string belgeTuru)
         {
-            string url = "";
-            url = GetFaturaLink(faturaId, belgeTuru);
+            string url = GetFaturaLink(faturaId, belgeTuru);
             if (string.IsNullOrEmpty(url))
                 return false;
 
@@ -606,7 +594,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
 
             fatura.satir_table = faturaSatir;
 
-            var httpRequest = (HttpWebRequest)WebRequest.CreateHttp(MyConsts.BaseUrl + MyConsts.CreateInvoice);
+            var httpRequest = WebRequest.CreateHttp(MyConsts.BaseUrl + MyConsts.CreateInvoice);
             httpRequest.Method = "POST";
             httpRequest.ContentType = "application/json";
 
@@ -691,8 +679,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
 
             IRestResponse restSharpResponse = client.Execute(request);
 
-            CommonResponse commonResponse = new CommonResponse();
-            commonResponse = JsonConvert.DeserializeObject<CommonResponse>(restSharpResponse.Content);
+            CommonResponse commonResponse = JsonConvert.DeserializeObject<CommonResponse>(restSharpResponse.Content);
             if (commonResponse.Status == "200")
                 result = true;
 
@@ -876,8 +863,7 @@ namespace SelvoFen.EFatura.GIBEArsiv
             bool result = true;
             string message = "";
 
-            Mukellef mukellef = new Mukellef();
-            mukellef = GetMukellef(vergiNo);
+            Mukellef mukellef = GetMukellef(vergiNo);
 
             if (mukellef == null)
             {
