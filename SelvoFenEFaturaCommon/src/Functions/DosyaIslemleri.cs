@@ -25,10 +25,9 @@ namespace SelvoFen.EFatura.Common.Functions
         /// </summary>
         public static void DosyayaYaz(string mesaj, string DosyaYolu)
         {
-            string dosya = DosyaYolu;
             // FileMode.Create truncates an existing file, so earlier content is replaced rather
             // than appended.
-            FileStream fs = new FileStream(dosya, FileMode.Create, FileAccess.Write);
+            FileStream fs = new FileStream(DosyaYolu, FileMode.Create, FileAccess.Write);
             StreamWriter sw = new StreamWriter(fs);
 
             sw.WriteLine(mesaj);

@@ -69,12 +69,11 @@ namespace SelvoFen.EFatura.Common.Functions
         public static AdSoyad SplitAdSoyad(string adSoyadBirlesik)
         {
             AdSoyad sonuc = new AdSoyad();
-            string adSoyadTmp = adSoyadBirlesik;
 
             // The first space-separated word becomes Ad and the later words, joined by spaces,
             // Soyad, so "Ali Veli Can" gives Soyad "Veli Can". A single word leaves Soyad as
             // AdSoyad set it.
-            string[] adVeSoyad = adSoyadTmp.Split(' ');
+            string[] adVeSoyad = adSoyadBirlesik.Split(' ');
             sonuc.Ad = adVeSoyad[0].Trim();
 
             for (int i = 1, l = adVeSoyad.Count(); i < l; i++)
@@ -90,9 +89,8 @@ namespace SelvoFen.EFatura.Common.Functions
             System.Console.WriteLine("Encoding: {0}", encoding.EncodingName);
 
             // Create StreamWriter with the correct encoding
-            var dosyaYolu = (DosyaYolu);
             // false overwrites any existing file instead of appending.
-            using (var sw = new StreamWriter(dosyaYolu, false, encoding))
+            using (var sw = new StreamWriter(DosyaYolu, false, encoding))
             {
                 // Write string
                 sw.WriteLine(Veri);

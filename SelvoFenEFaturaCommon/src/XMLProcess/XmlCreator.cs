@@ -1,7 +1,6 @@
 using System;
 using System.Linq;
 using System.Text;
-using System.Xml;
 using System.IO;
 using System.Security;
 using SelvoFen.Efatura.Common.EfaturaModels;
@@ -42,13 +41,10 @@ namespace SelvoFen.Efatura.Common.XMLProcess
 
         public string GetEdmXmlDocument(EfRequestModel model, string xmlFileNameForSave, bool isLive, GibUser gibUser)
         {
-            XmlDocument doc = new XmlDocument();
             StringBuilder sb = new StringBuilder();
-            EfInvoiceModel invoice = new EfInvoiceModel();
-            invoice = model.EfInvoice;
+            EfInvoiceModel invoice = model.EfInvoice;
 
-            EfCompanyModel company = new EfCompanyModel();
-            company = model.EfCompany;
+            EfCompanyModel company = model.EfCompany;
 
             string senderIdentifier = company.VergiNo;
             string senderAlias = "";

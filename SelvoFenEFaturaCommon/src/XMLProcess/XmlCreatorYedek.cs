@@ -31,10 +31,8 @@ namespace SelvoFen.Efatura.Common.XMLProcess
         public string GetEdmXmlDocument(EfRequestModel model, string xmlFileNameForSave, bool isLive, GibUser gibUser)
         {
             StringBuilder sbStr = new StringBuilder();
-            EfInvoiceModel invoice = new EfInvoiceModel();
-            invoice = model.EfInvoice;
-            EfCompanyModel company = new EfCompanyModel();
-            company = model.EfCompany;
+            EfInvoiceModel invoice = model.EfInvoice;
+            EfCompanyModel company = model.EfCompany;
             string senderTaxNumber = company.VergiNo;
             string senderBoxAlias = "";
             string receiverTaxNumber = "";
