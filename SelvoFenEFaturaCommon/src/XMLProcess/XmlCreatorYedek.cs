@@ -231,18 +231,18 @@ namespace SelvoFen.Efatura.Common.XMLProcess
             sbStr.Append("</cac:AllowanceCharge>");
             sbStr.Append("<cac:TaxTotal>");
             sbStr.Append("<cbc:TaxAmount currencyID=\"" + currencyCode + "\">" + GeneralFunctions.GetDecimalString(invoice.KdvToplam) + "</cbc:TaxAmount>");
-            // vt numbers only the subtotals actually written, so the sequence has no gaps. For
-            // example, if only the 18 and 1 rates have tax, they get 1 and 2.
-            int vt = 0;
+            // taxSubtotalOfSequence numbers only the subtotals actually written, so the sequence has
+            // no gaps. For example, if only the 18 and 1 rates have tax, they get 1 and 2.
+            int taxSubtotalOfSequence = 0;
             // Each rate block appears only when its tax total is positive. The blocks keep the
             // fixed order 18, 8, 1, 0.
             if (invoice.KdvToplam18 > 0)
             {
-                vt++;
+                taxSubtotalOfSequence++;
                 sbStr.Append("<cac:TaxSubtotal>");
                 sbStr.Append("<cbc:TaxableAmount currencyID=\"" + currencyCode + "\">" + GeneralFunctions.GetDecimalString(invoice.Matrah18) + "</cbc:TaxableAmount>");
                 sbStr.Append("<cbc:TaxAmount currencyID=\"" + currencyCode + "\">" + GeneralFunctions.GetDecimalString(invoice.KdvToplam18) + "</cbc:TaxAmount>");
-                sbStr.Append("<cbc:CalculationSequenceNumeric>" + vt.ToString() + "</cbc:CalculationSequenceNumeric>");
+                sbStr.Append("<cbc:CalculationSequenceNumeric>" + taxSubtotalOfSequence.ToString() + "</cbc:CalculationSequenceNumeric>");
                 sbStr.Append("<cbc:Percent>18</cbc:Percent>");
                 sbStr.Append("<cac:TaxCategory>");
                 sbStr.Append("<cac:TaxScheme>");
@@ -255,11 +255,11 @@ namespace SelvoFen.Efatura.Common.XMLProcess
             }
             if (invoice.KdvToplam8 > 0)
             {
-                vt++;
+                taxSubtotalOfSequence++;
                 sbStr.Append("<cac:TaxSubtotal>");
                 sbStr.Append("<cbc:TaxableAmount currencyID=\"" + currencyCode + "\">" + GeneralFunctions.GetDecimalString(invoice.Matrah8) + "</cbc:TaxableAmount>");
                 sbStr.Append("<cbc:TaxAmount currencyID=\"" + currencyCode + "\">" + GeneralFunctions.GetDecimalString(invoice.KdvToplam8) + "</cbc:TaxAmount>");
-                sbStr.Append("<cbc:CalculationSequenceNumeric>" + vt.ToString() + "</cbc:CalculationSequenceNumeric>");
+                sbStr.Append("<cbc:CalculationSequenceNumeric>" + taxSubtotalOfSequence.ToString() + "</cbc:CalculationSequenceNumeric>");
                 sbStr.Append("<cbc:Percent>8</cbc:Percent>");
                 sbStr.Append("<cac:TaxCategory>");
                 sbStr.Append("<cac:TaxScheme>");
@@ -272,11 +272,11 @@ namespace SelvoFen.Efatura.Common.XMLProcess
             }
             if (invoice.KdvToplam1 > 0)
             {
-                vt++;
+                taxSubtotalOfSequence++;
                 sbStr.Append("<cac:TaxSubtotal>");
                 sbStr.Append("<cbc:TaxableAmount currencyID=\"" + currencyCode + "\">" + GeneralFunctions.GetDecimalString(invoice.Matrah1) + "</cbc:TaxableAmount>");
                 sbStr.Append("<cbc:TaxAmount currencyID=\"" + currencyCode + "\">" + GeneralFunctions.GetDecimalString(invoice.KdvToplam1) + "</cbc:TaxAmount>");
-                sbStr.Append("<cbc:CalculationSequenceNumeric>" + vt.ToString() + "</cbc:CalculationSequenceNumeric>");
+                sbStr.Append("<cbc:CalculationSequenceNumeric>" + taxSubtotalOfSequence.ToString() + "</cbc:CalculationSequenceNumeric>");
                 sbStr.Append("<cbc:Percent>1</cbc:Percent>");
                 sbStr.Append("<cac:TaxCategory>");
                 sbStr.Append("<cac:TaxScheme>");
@@ -289,11 +289,11 @@ namespace SelvoFen.Efatura.Common.XMLProcess
             }
             if (invoice.KdvToplam0 > 0)
             {
-                vt++;
+                taxSubtotalOfSequence++;
                 sbStr.Append("<cac:TaxSubtotal>");
                 sbStr.Append("<cbc:TaxableAmount currencyID=\"" + currencyCode + "\">" + GeneralFunctions.GetDecimalString(invoice.Matrah0) + "</cbc:TaxableAmount>");
                 sbStr.Append("<cbc:TaxAmount currencyID=\"" + currencyCode + "\">" + GeneralFunctions.GetDecimalString(invoice.KdvToplam0) + "</cbc:TaxAmount>");
-                sbStr.Append("<cbc:CalculationSequenceNumeric>" + vt.ToString() + "</cbc:CalculationSequenceNumeric>");
+                sbStr.Append("<cbc:CalculationSequenceNumeric>" + taxSubtotalOfSequence.ToString() + "</cbc:CalculationSequenceNumeric>");
                 sbStr.Append("<cbc:Percent>0</cbc:Percent>");
                 sbStr.Append("<cac:TaxCategory>");
                 sbStr.Append("<cac:TaxScheme>");
@@ -347,14 +347,14 @@ namespace SelvoFen.Efatura.Common.XMLProcess
             sbStr.Append("<cbc:PayableAmount currencyID=\"" + currencyCode + "\">" + GeneralFunctions.GetDecimalString(invoice.GenelToplam) + "</cbc:PayableAmount>");
             sbStr.Append("</cac:LegalMonetaryTotal>");
 
-            // max gives each line a 1-based ID in collection order, independent of any ID the line
-            // may carry.
-            int max = 0;
+            // invoiceLineCount gives each line a 1-based ID in collection order, independent of any
+            // ID the line may carry.
+            int invoiceLineCount = 0;
             foreach (var line in invoice.EfInvoiceLines)
             {
-                max++;
+                invoiceLineCount++;
                 sbStr.Append("<cac:InvoiceLine>");
-                sbStr.Append("<cbc:ID>" + max.ToString() + "</cbc:ID>");
+                sbStr.Append("<cbc:ID>" + invoiceLineCount.ToString() + "</cbc:ID>");
                 sbStr.Append("<cbc:InvoicedQuantity unitCode=\"" + SecurityElement.Escape(GeneralFunctions.GetUnitCode(line.Birimi)) + "\">" + GeneralFunctions.GetDecimalString(line.Miktar) + "</cbc:InvoicedQuantity>");
                 sbStr.Append("<cbc:LineExtensionAmount currencyID=\"" + currencyCode + "\">" + GeneralFunctions.GetDecimalString(line.AraToplam) + "</cbc:LineExtensionAmount>");
                 sbStr.Append("<cac:AllowanceCharge>");
