@@ -33,7 +33,7 @@ public class FTPClient : IDisposable
 
         // FTP isteği oluştur
         FtpWebRequest request = (FtpWebRequest)WebRequest.Create(remotePath);
-        request.Method = "STOR";
+        request.Method = WebRequestMethods.Ftp.UploadFile;
         request.Credentials = new NetworkCredential(username, password);
         request.KeepAlive = false;
 
@@ -77,7 +77,7 @@ public class FTPClient : IDisposable
 
         // FTP isteği oluştur
         FtpWebRequest request = (FtpWebRequest)WebRequest.Create(remoteFilePath);
-        request.Method = "RETR";
+        request.Method = WebRequestMethods.Ftp.DownloadFile;
         request.Credentials = new NetworkCredential(username, password);
 
         // Dosyayı indir
