@@ -23,10 +23,10 @@ namespace SelvoFen.EFatura.Common.Functions
             bool sayimi = long.TryParse(tcNo, out result);
             // Only exactly eleven characters that parse as a number and do not start with '0'
             // reach the checksum.
-            bool uzunluk = tcNo.Length == 11 ? true : false;
-            bool sifirlaBasladimi = tcNo.StartsWith("0") ? false : true;
+            bool uzunluk = tcNo.Length == 11;
+            bool sifirlaBaslamadi = !tcNo.StartsWith("0");
 
-            if (!(sayimi && uzunluk) || !(sifirlaBasladimi)) return false;
+            if (!(sayimi && uzunluk) || !sifirlaBaslamadi) return false;
 
             bool sonuc = false;
             int toplam = 0;
